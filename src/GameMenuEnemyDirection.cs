@@ -40,7 +40,7 @@ public class GameMenuEnemyDirection : MonoBehaviour
             if (i < StgZombieBornDealer.zombies.Count)
             {
                 viewList[i].SetZombie(StgZombieBornDealer.zombies[i], centerRoot);
-                float a = viewList[i].targetAngle;
+                float a = viewList[i].targetAngle > 180 ? viewList[i].targetAngle - 360 : viewList[i].targetAngle;
                 float d = viewList[i].dist;
                 if (UnityEngine.Mathf.Abs(a) > turnMinAngle && d < minDist)
                 {

@@ -19,6 +19,8 @@ public class GameMenuInfoView : IgnoreTimeScale
     public float ShowSentence(string name, string content)
     {
         isShown = true;
+        posTweener.Play(true);
+        panelTweener.Play(true);
         iconSprite.spriteName = name;
         iconSprite.MakePixelPerfect();
         titleLabel.text = name + ":";
@@ -38,6 +40,10 @@ public class GameMenuInfoView : IgnoreTimeScale
     }
     void Hide()
     {
+        isShown = false;
+        timer = 0;
+        posTweener.Play(false);
+        panelTweener.Play(false);
     }
     void Update()
     {
@@ -48,7 +54,7 @@ public class GameMenuInfoView : IgnoreTimeScale
             timer += deltaTime;
             if (timer >= infoShowTime)
             {
-
+                Hide();
             }
         }
     }

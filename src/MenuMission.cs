@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// The menu's mission page, holding the offers bar.
+/// </summary>
+public class MenuMission : MonoBehaviour
+{
+	public MenuLeftbar leftbar;
+}
