@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The battle scene, built in code: the hero with his gun, the camera, the enemy arrows with their
+/// The battle scene, built in code: the hero with his gun, the camera, the kill and score banners, the enemy arrows with their
 /// turn button and a level whose node spawns a wave around the hero.
 /// </summary>
 public class BattleScene
@@ -16,9 +16,18 @@ public class BattleScene
 		BattleScene scene = new BattleScene();
 		scene.hero = MenuScene.Make<HeroController>("Hero", null);
 		scene.hero.weaponController.nowWeapon = new Weapon("AK47");
-		scene.camera = MenuScene.Make<GameCameraController>("Camera", null);
+		GameObject cam = new GameObject("Camera");
+		cam.SetActive(false);
+		scene.camera = cam.AddComponent<GameCameraController>();
+		cam.AddComponent<CameraShakeEffect>();
+		Host.Wire(cam).SetActive(true);
 		scene.camera.mainCameraTrans.position = new Vector3(0, 1.7f, 0);
 		MenuScene.Make<AudioManager>("AudioManager", null);
+		MenuScene.Make<GameMenuContinuousKillEffect>("Streak", null);
+		MenuScene.Make<GameMenuModeKillEffect>("ModeKill", null);
+		MenuScene.Make<GameMenuModeHeadshotEffect>("ModeHead", null);
+		MenuScene.Make<GameMenuHeadshotEffect>("Head", null);
+		MenuScene.Make<GameMenuGetScoreEffect>("Score", null);
 
 		GameObject ui = new GameObject("direction");
 		ui.SetActive(false);

@@ -28,7 +28,10 @@ public static class MenuScene
 		for (int i = 0; i < 27; i++) atlas.spriteList.Add(new UIAtlas.Sprite { name = "menu_package_" + i });
 		menu.mWeaponMaster.iconAtlas = new UIAtlas[] { atlas };
 		Host.Wire(root);
-		Make<MessageBox>("MessageBox", null).rootObj.SetActive(false);
+		menu.mMenuConsume.isConsume = true;
+		MessageBox box = Make<MessageBox>("MessageBox", null);
+		foreach (UILabel label in box.GetComponentsInChildren(typeof(UILabel), true)) label.transform.parent = box.rootObj.transform;
+		box.rootObj.SetActive(false);
 		Make<AudioManager>("AudioManager", null);
 		Make<FullScreenLoading>("FullScreenLoading", null);
 		Make<RealNameController>("RealNameController", null);

@@ -26,7 +26,7 @@ public class AudioManager : MonoBehaviour
 	/// <summary>
 	/// A sound that does not loop removes its source once the clip has played.
 	/// </summary>
-	public AudioSource Play(string name, Vector3 pos, float volume, float pitch, bool loop, bool ignorePause)
+	public AudioSource Play(string name, Vector3 pos, float volume, float pitch, bool loop, bool flag)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = transform;

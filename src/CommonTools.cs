@@ -5,12 +5,15 @@ public class CommonTools
 {
 	static Dictionary<string, string> rewardNames = new Dictionary<string, string>
 	{
-		{"gold", "宝石"}, {"cash", "金币"}, {"silver", "银币"}, {"bloodbox", "血包"},
-		{"ammobox", "弹药箱"}, {"inject", "针剂"}, {"bullet", "子弹"},
+		{"gold", "宝石"}, {"cash", "金币"}, {"silver", "银币"}, {"bloodbox", "血包"}, {"ammobox", "弹药箱"},
+		{"inject", "针剂"}, {"bullet", "子弹"}, {"grenade", "手雷"}, {"boxgold", "金宝箱"},
+		{"boxsilver", "银宝箱"}, {"boxcopper", "铜宝箱"}, {"hongbao", "红包"}, {"socks", "圣诞袜"},
+		{"yuebing", "月饼"}, {"zongzi", "粽子"},
 	};
 
 	/// <summary>
-	/// "gold,20;cash,6000" gives "宝石 x20\n金币 x6000"; a gun ("AK47,AK47") gives its name.
+	/// "gold,20;cash,6000" gives "宝石 x20\n金币 x6000"; a gun ("AK47,AK47") gives its name and
+	/// "texture,AK47" the skin.
 	/// </summary>
 	public static string ConvertRewardString(string reward)
 	{
@@ -19,7 +22,15 @@ public class CommonTools
 		{
 			string[] kv = entry.Split(',');
 			string name;
-			lines.Add(rewardNames.TryGetValue(kv[0], out name) ? name + " x" + kv[1] : kv[0]);
+			int count;
+			if (!int.TryParse(kv[1], out count))
+			{
+				lines.Add(kv[0] == "texture" ? kv[1] + "皮肤" : kv[0]);
+			}
+			else
+			{
+				lines.Add((rewardNames.TryGetValue(kv[0], out name) ? name : kv[0]) + " x" + count);
+			}
 		}
 		return string.Join("\n", lines);
 	}

@@ -50,6 +50,16 @@ public class Menu : MonoBehaviour
 		isTouchable = touchable;
 	}
 
+	/// <summary>
+	/// The menu's slot-machine button: MenuSlot.Show leaves the menu tags to its opener.
+	/// </summary>
+	public void SlotClick()
+	{
+		preMenuTag = currentMenuTag;
+		currentMenuTag = MenuSlot.MTag;
+		mSlot.Show();
+	}
+
 	public void ReverseTag()
 	{
 		currentMenuTag = preMenuTag;

@@ -10,6 +10,7 @@ public class MenuRealName : MenuAbs
     {
         get { return MTag; }
     }
+    public const string IdTip = "请输入姓名和身份证号码";
     public const string IdError = "请输入正确的身份证号码";
 
     public static bool isCloseEnable = true;
@@ -59,7 +60,7 @@ public class MenuRealName : MenuAbs
         Menu.SetTouchable(false);
         gameObject.SetActive(true);
         enabled = true;
-        tipLabel.text = string.Empty;
+        tipLabel.text = IdTip;
         panelTweener.from = 0;
         panelTweener.to = 1;
         panelTweener.ResetStart();

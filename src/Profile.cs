@@ -99,12 +99,12 @@ public class Profile
 	}
 
 	/// <summary>
-	/// Grants "name,count;..." : gold is gems, a gun ("AK47,AK47") becomes owned, "texture,X" unlocks
+	/// Grants "name,count;..." : gold is gems, a gun ("AK47,AK47" or the slot's "m60,1") becomes owned, "texture,X" unlocks
 	/// the skin X, any other item is counted.
 	/// </summary>
 	public static void GrantReward(string rewardString)
 	{
-		foreach (string entry in rewardString.Split(';'))
+		foreach (string entry in rewardString.Split(new char[]{';'}, System.StringSplitOptions.RemoveEmptyEntries))
 		{
 			string[] kv = entry.Split(',');
 			GunData gun = ProfileGunData.GetGunData(kv[0]);

@@ -12,7 +12,7 @@ public class GunData
 }
 
 /// <summary>
-/// The guns the game sells or gives; GetGunData returns null for any other name.
+/// The guns the game sells or gives, found by name in any case; GetGunData returns null for any other name.
 /// </summary>
 public class ProfileGunData
 {
@@ -20,10 +20,13 @@ public class ProfileGunData
 
 	public static GunData GetGunData(string name)
 	{
-		if (System.Array.IndexOf(gunNames, name) < 0)
+		foreach (string gun in gunNames)
 		{
-			return null;
+			if (gun.Equals(name, System.StringComparison.OrdinalIgnoreCase))
+			{
+				return new GunData(){name = gun};
+			}
 		}
-		return new GunData(){name = name};
+		return null;
 	}
 }

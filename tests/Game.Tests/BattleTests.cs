@@ -4,18 +4,12 @@ using Xunit;
 
 public class BattleTests
 {
-	static HeroController hero;
+	static BattleScene scene;
 
 	static void Battle()
 	{
-		hero = MenuScene.Make<HeroController>("Hero", null);
-		hero.weaponController.nowWeapon = new Weapon("AWP");
-		MenuScene.Make<GameCameraController>("Camera", null);
-		MenuScene.Make<GameMenuContinuousKillEffect>("Streak", null);
-		MenuScene.Make<GameMenuModeKillEffect>("ModeKill", null);
-		MenuScene.Make<GameMenuModeHeadshotEffect>("ModeHead", null);
-		MenuScene.Make<GameMenuHeadshotEffect>("Head", null);
-		MenuScene.Make<GameMenuGetScoreEffect>("Score", null);
+		scene = BattleScene.Build();
+		scene.level.nodes.Clear();
 	}
 
 	static ZombieBornNode Born(params StgZombieWave[] waves)
@@ -27,7 +21,12 @@ public class BattleTests
 
 	static void Run(params LogicNode[] nodes)
 	{
-		MenuScene.Make<LogicNodeRunner>("Level", null).nodes.AddRange(nodes);
+		scene.level.nodes.AddRange(nodes);
+	}
+
+	static GameMenuEnemyDirectionView[] Arrows()
+	{
+		return Object.FindObjectsOfType<GameMenuEnemyDirectionView>();
 	}
 
 	static ZombieAbs Zombie(float x, float z, float hp = 100, string type = "Zombie", int danger = 1)
@@ -49,11 +48,6 @@ public class BattleTests
 		Physics.Raycast(new Ray(from, dir), out hit);
 		bullet.SetTarget(hit);
 		return bullet;
-	}
-
-	static bool Shown<T>() where T : GameMenuEffectAbs
-	{
-		return Object.FindObjectOfType<T>().label.gameObject.activeSelf;
 	}
 
 	[Fact]
@@ -88,7 +82,7 @@ public class BattleTests
 		Run(born);
 		Host.Run(1f);
 		Assert.Empty(StgZombieBornDealer.zombies);
-		hero.transform.position = new Vector3(0, 0, 41);
+		scene.hero.transform.position = new Vector3(0, 0, 41);
 		Host.Frame();
 		Assert.Single(StgZombieBornDealer.zombies);
 		Assert.True(born.isFinished);
@@ -121,6 +115,7 @@ public class BattleTests
 	public void TargetRemoveNodeRemovesTargetsWithinRangeInclusive()
 	{
 		TestSetup.Fresh();
+		Battle();
 		ZombieTarget edge = MenuScene.Make<ZombieTarget>("Edge", null), far = MenuScene.Make<ZombieTarget>("Far", null);
 		edge.transform.position = new Vector3(3, 0, 4);
 		far.transform.position = new Vector3(3, 0, 4.01f);
@@ -139,6 +134,7 @@ public class BattleTests
 		TestSetup.Fresh();
 		Battle();
 		GameStgLoader.missionName = CMissionName.ACTIVITY;
+		scene.hero.weaponController.nowWeapon = new Weapon("AWP");
 		int sniperHeads = Profile.headShotSniperCount.Value;
 		ZombieAbs zombie = Zombie(0, 0);
 		GunBulletTrail a = Shoot(new Vector3(0, 1.85f, -100), Vector3.forward), b = Shoot(new Vector3(0, 1.85f, -100), Vector3.forward);
@@ -151,10 +147,10 @@ public class BattleTests
 		Assert.Equal(1, StgZombieBornDealer.normalHeadshotCount.Value);
 		Assert.Equal(1, StgZombieBornDealer.normalKillCount.Value);
 		Assert.Equal(50, StgZombieBornDealer.actScore.Value);
-		Assert.Equal("+50", Object.FindObjectOfType<GameMenuGetScoreEffect>().label.text);
-		Assert.True(Shown<GameMenuHeadshotEffect>() && a.hitEffectObj.activeSelf);
+		Assert.Equal("+50", GameMenuGetScoreEffect.INSTANCE.label.text);
+		Assert.True(GameMenuHeadshotEffect.INSTANCE.label.gameObject.activeSelf && a.hitEffectObj.activeSelf);
 		Host.Run(1.1f);
-		Assert.False(Shown<GameMenuHeadshotEffect>());
+		Assert.False(GameMenuHeadshotEffect.INSTANCE.label.gameObject.activeSelf);
 		Host.Run(1.3f);
 		Assert.True(a != null);
 		Host.Frame();
@@ -167,7 +163,7 @@ public class BattleTests
 		TestSetup.Fresh();
 		Battle();
 		GameStgLoader.missionName = CMissionName.ACTIVITY;
-		hero.weaponController.nowWeapon = new Weapon("P99");
+		scene.hero.weaponController.nowWeapon = new Weapon("P99");
 		int pistolHeads = Profile.pistolHeadshotCount.Value;
 		for (int i = 0; i < 3; i++)
 		{
@@ -175,7 +171,7 @@ public class BattleTests
 			Shoot(new Vector3(i * 3, 1, -10), Vector3.forward);
 			Host.Frame();
 		}
-		Assert.Equal("Kill x3", Object.FindObjectOfType<GameMenuContinuousKillEffect>().label.text);
+		Assert.Equal("Kill x3", GameMenuContinuousKillEffect.INSTANCE.label.text);
 		Assert.Equal(3, StgZombieBornDealer.specialKillCount.Value);
 		Assert.Equal(0, StgZombieBornDealer.specialHeadshotCount.Value);
 		Assert.Equal(pistolHeads, Profile.pistolHeadshotCount.Value);
@@ -215,41 +211,50 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void EnemyArrowsShowHideAndTurnButtonTurnsCameraOncePerSecond()
+	public void SceneWaveGetsAnArrowPerZombieAndTurnButtonTurnsCameraOncePerSecond()
+	{
+		TestSetup.Fresh();
+		BattleScene battle = BattleScene.Build();
+		Host.Run(3.5f);
+		Assert.Equal(4, StgZombieBornDealer.zombies.Count);
+		Assert.True(battle.level.nodes[0].isFinished);
+		Assert.Equal(4, Arrows().Length);
+		Assert.True(battle.direction.turnButtonObj.activeSelf);
+		Transform cam = battle.camera.mainCameraTrans;
+		battle.direction.TurnClick();
+		Host.Run(0.6f);
+		float yaw = cam.localEulerAngles.y;
+		Assert.NotEqual(0, yaw);
+		battle.direction.TurnClick();
+		Host.Run(0.6f);
+		Assert.Equal(yaw, cam.localEulerAngles.y);
+		foreach (ZombieAbs zombie in StgZombieBornDealer.zombies.ToArray()) zombie.Hit(100, Vector2.zero, Vector2.zero, 1);
+		Host.Frame();
+		Assert.Empty(Arrows());
+		Assert.False(battle.direction.turnButtonObj.activeSelf);
+	}
+
+	[Fact]
+	public void ArrowsHideBehindSceneFarOrAheadButNotWolfAndNearerDrawOnTop()
 	{
 		TestSetup.Fresh();
 		Battle();
-		GameObject go = new GameObject("Direction");
-		go.SetActive(false);
-		GameMenuEnemyDirection direction = go.AddComponent<GameMenuEnemyDirection>();
-		direction.sampleView = MenuScene.Make<GameMenuEnemyDirectionView>("Arrow", go).transform;
-		direction.sampleView.gameObject.SetActive(false);
-		Host.Wire(go).SetActive(true);
 		GameObject wall = new GameObject("Wall");
-		wall.AddComponent<BoxCollider>();
+		wall.AddComponent<BoxCollider>().size = new Vector3(1, 5, 1);
 		wall.layer = LayerMask.NameToLayer("Scene");
 		wall.transform.position = new Vector3(10, 0, -10);
 		ZombieAbs side = Zombie(20, 10);
 		Zombie(20, -20);
 		Host.Frame();
-		Assert.False(direction.turnButtonObj.activeSelf);
-		ZombieAbs left = Zombie(-10, 0), back = Zombie(-2, -20), far = Zombie(50, 0), wolf = Zombie(60, 0, 100, "WereWolf");
-		Host.Run(1f);
-		GameMenuEnemyDirectionView[] views = Object.FindObjectsOfType<GameMenuEnemyDirectionView>().Where(v => v.currentZombie != null).ToArray();
-		Assert.Equal(new[] { left, back, side, wolf }, views.OrderByDescending(v => v.sprite.depth).Select(v => v.currentZombie));
-		Assert.Equal("wolf_dir", views.Single(v => v.currentZombie == wolf).sprite.spriteName);
-		Assert.True(direction.turnButtonObj.activeSelf);
-		direction.TurnClick();
-		Host.Run(0.6f);
-		Transform cam = GameCameraController.INSTANCE.mainCameraTrans;
-		float yaw = cam.localEulerAngles.y;
-		Assert.InRange(yaw, 260, 280);
-		direction.TurnClick();
-		Host.Run(0.6f);
-		Assert.Equal(yaw, cam.localEulerAngles.y);
-		left.Hit(100, Vector2.zero, Vector2.zero, 1);
+		Assert.Equal(new[] { side }, Arrows().Select(v => v.currentZombie));
+		Assert.False(scene.direction.turnButtonObj.activeSelf);
+		ZombieAbs left = Zombie(-10, 0), back = Zombie(-2, -20), wolf = Zombie(60, 0, 100, "WereWolf");
+		Zombie(50, 0);
+		Zombie(5, 20);
 		Host.Frame();
-		Assert.DoesNotContain(views, v => v.gameObject.activeSelf && v.currentZombie == left);
+		Assert.Equal(new[] { left, back, side, wolf }, Arrows().OrderByDescending(v => v.sprite.depth).Select(v => v.currentZombie));
+		Assert.Equal("wolf_dir", Arrows().Single(v => v.currentZombie == wolf).sprite.spriteName);
+		Assert.True(scene.direction.turnButtonObj.activeSelf);
 	}
 
 	static TweenLabelNumber Number(GameObject parent)

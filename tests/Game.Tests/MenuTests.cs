@@ -62,7 +62,6 @@ public class MenuTests
 		Constants.isTutorial = true;
 		Host.Press(KeyCode.Escape);
 		Host.Frame();
-		Constants.isTutorial = false;
 		Assert.Equal(MenuPackageSales.MTag, menu.currentMenuTag);
 	}
 
@@ -189,7 +188,6 @@ public class MenuTests
 		Assert.Equal("01:02:05", CommonTools.FormatTime(3725));
 		Assert.Equal("{\"记录\":1}", CommonTools.DecodeString(CommonTools.EncodeString("{\"记录\":1}")));
 		var instance = typeof(MoneyRecords).GetField("_INSTANCE", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-		instance.SetValue(null, null);
 		Assert.Empty(MoneyRecords.INSTANCE.gemRecord.recordList);
 		MoneyRecords.ConsumeGems(60);
 		instance.SetValue(null, null);

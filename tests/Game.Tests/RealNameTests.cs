@@ -20,16 +20,7 @@ public class RealNameTests
 
     static void ResetStatics()
     {
-        RealNameController.LimitPay = RealNameController.LimitTime = true;
-        RealNameController.LimitPayCheck = RealNameController.LimitRealName = true;
-        RealNameController.canUpdateLogic = false;
-        TimeData.isTimeSet = false;
-        MenuRealName.isCloseEnable = true;
-        MenuRealName.onClickClose = null;
-        Constants.hasCustomRealName = false;
-        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        Application.isQuitRequested = false;
-        WebURLUtil.MAIN_SERVER = FreeUrl();
+        WebURLUtil.MAIN_SERVER = FreeUrl(); // nothing listens there unless a test starts the server
     }
 
     // The game at a set clock with no server reachable (the switches keep their defaults).
@@ -74,7 +65,6 @@ public class RealNameTests
         {
             GameServer.Stop();
             GameServer.switches = "1111";
-            ResetStatics();
         }
     }
 
@@ -90,7 +80,6 @@ public class RealNameTests
         RealNameController.canUpdateLogic = true;
         Minutes(3);
         Assert.Equal(3, PlayerPrefs.GetInt("RN_GameTotalTime", 0));
-        ResetStatics();
     }
 
     [Fact]
@@ -112,7 +101,6 @@ public class RealNameTests
         {
             GameServer.Stop();
             GameServer.switches = "1111";
-            ResetStatics();
         }
     }
 
@@ -133,7 +121,6 @@ public class RealNameTests
         Host.Frame(7);
         Assert.Equal(7, PlayerPrefs.GetInt("RN_GameTotalTime", 0));
         Assert.Equal(1, PlayerPrefs.GetInt("RN_oneDayPlayTime", 0));
-        ResetStatics();
     }
 
     [Fact]
@@ -162,7 +149,6 @@ public class RealNameTests
         Assert.False(dialog.gameObject.activeSelf);
         Assert.True(Profile.isUserLogin);
         Assert.Equal(2010, Profile.bornYear);
-        ResetStatics();
     }
 
     [Fact]
@@ -176,7 +162,6 @@ public class RealNameTests
         Box.ConfirmClick();
         Assert.False(menu.mRealName.gameObject.activeSelf);
         Assert.Equal("fail", Debug.lines[Debug.lines.Count - 1]);
-        ResetStatics();
     }
 
     [Fact]
@@ -196,7 +181,6 @@ public class RealNameTests
         menu.mRealName.CloseClick();
         Assert.Equal(1, paid);
         Assert.Null(MenuRealName.onClickClose);
-        ResetStatics();
     }
 
     [Fact]
@@ -210,7 +194,6 @@ public class RealNameTests
         Assert.True(Box.rootObj.activeSelf);
         Box.ConfirmClick();
         Assert.True(Application.isQuitRequested);
-        ResetStatics();
     }
 
     [Fact]
@@ -225,7 +208,6 @@ public class RealNameTests
         Assert.Equal("当日剩余时间:[ff0000]0分钟[-]", Box.text2Label.text);
         Box.ConfirmClick();
         Assert.True(Application.isQuitRequested);
-        ResetStatics();
     }
 
     [Fact]
@@ -247,7 +229,6 @@ public class RealNameTests
         Box.CloseClick();
         Minutes(3);
         Assert.False(Box.rootObj.activeSelf);
-        ResetStatics();
     }
 
     static bool TryBuy(int bornYear, float price, string text1, string text2)
@@ -279,7 +260,6 @@ public class RealNameTests
         RN.AddPay("gold", 200);
         Assert.False(TryBuy(2008, 30, RealNameController.PayTotalLessThan400Above16, "当月剩余可付费金额:20.0元"));
         Assert.True(TryBuy(1990, 500, null, null));
-        ResetStatics();
     }
 
     [Fact]
@@ -296,6 +276,5 @@ public class RealNameTests
         Assert.Equal(48.5f, RN.GetMonthTotalPay());
         TimeData.SetTime(Day.AddDays(30));
         Assert.Equal(0f, RN.GetMonthTotalPay());
-        ResetStatics();
     }
 }

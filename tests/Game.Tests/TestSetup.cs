@@ -31,6 +31,10 @@ public static class TestSetup
 		RealNameController.LimitPay = RealNameController.LimitTime = RealNameController.LimitPayCheck = RealNameController.LimitRealName = true;
 		TimeData.isTimeSet = false;
 		GameServer.switches = "1111";
+		WebURLUtil.MAIN_SERVER = "http://127.0.0.1:1/";
+		NormalPackSales.autoHideAct = null;
+		WeaponMasterSales.hideEndAction = null;
+		MenuSlot.isGetWeapon = false;
 		StgZombieBornDealer.zombies.Clear();
 		StgZombieBornDealer.lastDieTime = 0;
 		StgZombieBornDealer.continuousKillCount = new SafeInt(0);
