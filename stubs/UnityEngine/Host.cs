@@ -14,7 +14,7 @@ namespace UnityEngine
         internal static readonly List<(Object obj, double time)> pending = new List<(Object, double)>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-        /// <summary>One frame of dt seconds: Time, Start/Update/LateUpdate, coroutines, physics, due Destroys.</summary>
+        /// <summary>One frame of dt seconds: Time, Start/Update, coroutines, physics, due Destroys.</summary>
         public static void Frame(float dt = 0.1f)
         {
             Time.Advance(dt);
@@ -22,7 +22,6 @@ namespace UnityEngine
             MonoBehaviour[] comps = objects.ToArray().SelectMany(g => g.components.ToArray()).OfType<MonoBehaviour>().ToArray();
             foreach (MonoBehaviour c in comps) if (Runs(c) && !c.started) { c.started = true; Call(c, "Start"); }
             foreach (MonoBehaviour c in comps) if (Runs(c) && c.started) Call(c, "Update");
-            foreach (MonoBehaviour c in comps) if (Runs(c) && c.started) Call(c, "LateUpdate");
             foreach (Coroutine co in coroutines.ToArray())
             {
                 if (co.done) continue;
@@ -97,7 +96,7 @@ namespace UnityEngine
 
         static bool Runs(MonoBehaviour c) => !c.destroyed && c.awoken && c.enabled && c.gameObject.activeInHierarchy;
 
-        // Activation: Awake the first time a component is on an active object, OnEnable/OnDisable as its state changes.
+        // Activation: Awake the first time a component is on an active object.
         internal static void Changing(GameObject root, Action change)
         {
             var all = new List<GameObject>();
@@ -110,20 +109,12 @@ namespace UnityEngine
                 bool now = all[i].activeInHierarchy;
                 if (now == was[i] || all[i].destroyed) continue;
                 foreach (Component c in all[i].components.ToArray())
-                    if (!c.destroyed && all[i].activeInHierarchy == now) { if (now) Wake(c); else SyncEnable(c); }
+                    if (!c.destroyed && now) Wake(c);
             }
         }
         internal static void Wake(Component c)
         {
             if (!c.awoken) { c.awoken = true; Call(c, "Awake"); }
-            SyncEnable(c);
-        }
-        internal static void SyncEnable(Component c)
-        {
-            bool on = !c.destroyed && c.awoken && c.gameObject.activeInHierarchy && (c is not Behaviour b || b.enabled);
-            if (on == c.enableSent) return;
-            c.enableSent = on;
-            Call(c, on ? "OnEnable" : "OnDisable");
         }
 
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();

@@ -115,7 +115,7 @@ namespace UnityEngine
 
     public class Component : Object
     {
-        internal bool awoken, started, enableSent;
+        internal bool awoken, started;
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
@@ -132,7 +132,6 @@ namespace UnityEngine
         {
             if (destroyed) return;
             if (this is Transform) { destroyed = true; return; }
-            if (enableSent) { enableSent = false; Host.Call(this, "OnDisable"); }
             if (awoken) Host.Call(this, "OnDestroy");
             destroyed = true;
             gameObject.components.Remove(this);
@@ -141,8 +140,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool _enabled = true;
-        public bool enabled { get => _enabled; set { _enabled = value; Host.SyncEnable(this); } }
+        public bool enabled = true;
     }
 
     public class MonoBehaviour : Behaviour

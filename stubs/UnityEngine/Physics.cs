@@ -100,7 +100,7 @@ namespace UnityEngine
         }
 
         /// <summary>Moves rigidbodies (velocity, gravity); a body's box touching another box sends OnCollisionEnter,
-        /// then OnCollisionStay while it stays, OnCollisionExit after; a body falling onto (or through) a box's top rests on it.</summary>
+        /// then OnCollisionStay while it stays; a body falling onto (or through) a box's top rests on it.</summary>
         internal static void Step(float dt)
         {
             foreach (Rigidbody rb in Host.objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToArray())
@@ -133,7 +133,6 @@ namespace UnityEngine
                     Send(rb.gameObject, msg, other);
                     Send(other.gameObject, msg, me);
                 }
-                foreach (Collider other in rb.contacts) if (!now.Contains(other) && other) { Send(rb.gameObject, "OnCollisionExit", other); Send(other.gameObject, "OnCollisionExit", me); }
                 rb.contacts = now;
             }
         }

@@ -5,16 +5,6 @@ using Xunit;
 
 public class ShopTests
 {
-	static Menu Scene()
-	{
-		Menu menu = MenuScene.Build();
-		Host.Frame();
-		TimeData.SetTime(new DateTime(2024, 6, 1, 12, 0, 0));
-		Profile.isUserLogin = true;
-		Profile.bornYear = 1990;
-		return menu;
-	}
-
 	static int[] Available()
 	{
 		return PackageDatas.GetAvailablePackages().Select(p => p.packageIndex).ToArray();
@@ -29,7 +19,7 @@ public class ShopTests
 	public void GemSaleFromOffersBarCountsDownAndBuysTwice()
 	{
 		TestSetup.Fresh();
-		Menu menu = Scene();
+		Menu menu = TestSetup.AdultMenu();
 		SaleControl.current = new SaleData { saleType = SaleType.Gem, saleIndex = 1, duration = 3 * 3600 };
 		SaleControl.packageStartTime = NoticeDatas.ApplicationNowTime.AddHours(-1);
 		menu.mMission.leftbar.Refresh();
@@ -61,7 +51,7 @@ public class ShopTests
 	public void GemSaleClosesWhenItEnds()
 	{
 		TestSetup.Fresh();
-		Menu menu = Scene();
+		Menu menu = TestSetup.AdultMenu();
 		SaleControl.current = new SaleData { saleType = SaleType.Gem, duration = 3600 };
 		SaleControl.packageStartTime = NoticeDatas.ApplicationNowTime.AddSeconds(-3599);
 		menu.mGemSales.Show(0);
@@ -74,7 +64,7 @@ public class ShopTests
 	public void PackageSaleFromOffersBarGrantsRewards()
 	{
 		TestSetup.Fresh();
-		Menu menu = Scene();
+		Menu menu = TestSetup.AdultMenu();
 		SaleControl.current = new SaleData { saleType = SaleType.Package, saleIndex = 2, duration = 5 * 3600 };
 		SaleControl.packageStartTime = NoticeDatas.ApplicationNowTime;
 		menu.mMission.leftbar.Refresh();
@@ -102,7 +92,7 @@ public class ShopTests
 	public void FestivalPackClosesOnceWhenItsTimeRunsOut()
 	{
 		TestSetup.Fresh();
-		Menu menu = Scene();
+		Menu menu = TestSetup.AdultMenu();
 		PackageData fest = PackageDatas.alllist[9];
 		fest.startDateValue = NoticeDatas.ApplicationNowTime.AddSeconds(-10);
 		fest.duration = 12;
@@ -120,7 +110,7 @@ public class ShopTests
 	public void MultiBuyPackStaysOpenAndPutsWordBack()
 	{
 		TestSetup.Fresh();
-		Menu menu = Scene();
+		Menu menu = TestSetup.AdultMenu();
 		NormalPackSales normal = menu.mNormalPack;
 		normal.word.transform.localPosition = new Vector3(1, 1, 0);
 		normal.wordPosition = new Vector3(5, 6, 0);
@@ -142,7 +132,7 @@ public class ShopTests
 	public void FeaturedPackOpensFromOffersBarAndUnpaidBuyUncovers()
 	{
 		TestSetup.Fresh();
-		Menu menu = Scene();
+		Menu menu = TestSetup.AdultMenu();
 		foreach (string gun in new[] { "Dragon", "Cakra", "Elune" })
 			ProfileGunData.GetGunData(gun).isOwned = true;
 		WeaponMasterSales master = menu.mWeaponMaster;
@@ -174,7 +164,7 @@ public class ShopTests
 	public void PayLimitRefusesAMinorAndUncovers()
 	{
 		TestSetup.Fresh();
-		Menu menu = Scene();
+		Menu menu = TestSetup.AdultMenu();
 		Profile.bornYear = 2010;
 		AppStore.willPay = true;
 		menu.mWeaponMaster.packageIndex = 4;
@@ -240,7 +230,7 @@ public class ShopTests
 	public void MoneyRecordsSurviveRestartAndShowInActivityMenus()
 	{
 		TestSetup.Fresh();
-		Menu menu = Scene();
+		Menu menu = TestSetup.AdultMenu();
 		DateTime t0 = NoticeDatas.ApplicationNowTime;
 		ChinaAct.rechargeAct = new ChinaAct { startTime = t0, endTime = t0.AddHours(1) };
 		ChinaAct.consumeAct = new ChinaAct { startTime = t0, endTime = t0.AddHours(1) };

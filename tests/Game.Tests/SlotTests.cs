@@ -8,11 +8,7 @@ public class SlotTests
 {
 	static MenuSlot Open()
 	{
-		Menu menu = MenuScene.Build();
-		Host.Frame();
-		TimeData.SetTime(new DateTime(2024, 6, 1, 12, 0, 0));
-		Profile.isUserLogin = true;
-		Profile.bornYear = 1990;
+		Menu menu = TestSetup.AdultMenu();
 		menu.mSlot.Show();
 		Host.Run(0.5f);
 		return menu.mSlot;

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using UnityEngine;
 
@@ -47,5 +48,16 @@ public static class TestSetup
 		Profile.headShotSniperCount = new SafeInt(0);
 		ZombieTarget.targets.Clear();
 		GameStgLoader.missionName = default(CMissionName);
+	}
+
+	/// <summary>The menu scene after its first frame, on a fixed day, for a signed-in adult.</summary>
+	public static Menu AdultMenu()
+	{
+		Menu menu = MenuScene.Build();
+		Host.Frame();
+		TimeData.SetTime(new DateTime(2024, 6, 1, 12, 0, 0));
+		Profile.isUserLogin = true;
+		Profile.bornYear = 1990;
+		return menu;
 	}
 }
