@@ -1,7 +1,9 @@
+using System;
+using System.Globalization;
 using UnityEngine;
 /// <summary>
-/// Real-name dialog: the player types a name and an ID number. A valid ID records the birth year
-/// and signs the player in; closing is allowed only while isCloseEnable is set.
+/// Real-name dialog: the player types a name and an ID number. A name with a valid ID records the
+/// birth year and signs the player in; closing is allowed only while isCloseEnable is set.
 /// </summary>
 public class MenuRealName : MenuAbs
 {
@@ -43,14 +45,25 @@ public class MenuRealName : MenuAbs
         }
     }
 
+    static readonly int[] IdWeights = { 7, 9, 10, 5, 8, 4, 2, 1, 6, 3, 7, 9, 10, 5, 8, 4, 2 };
+
+    /// <summary>
+    /// 18 characters: the birth date (yyyyMMdd from the 7th) is a real day not after today and the
+    /// last one is the check digit of the first 17 (ISO 7064 MOD 11-2).
+    /// </summary>
     private static bool IsValidId(string id)
     {
+        DateTime born;
         if (id == null || id.Length != 18) return false;
+        if (!DateTime.TryParseExact(id.Substring(6, 8), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out born)
+            || born > TimeData.ApplicationNowTime) return false;
+        int sum = 0;
         for (int i = 0; i < 17; i++)
         {
-            if (!char.IsDigit(id[i])) return false;
+            if (id[i] < '0' || id[i] > '9') return false;
+            sum += (id[i] - '0') * IdWeights[i];
         }
-        return char.IsDigit(id[17]) || id[17] == 'X';
+        return id[17] == "10X98765432"[sum % 11];
     }
 
     #region Override State Methods
@@ -100,6 +113,8 @@ public class MenuRealName : MenuAbs
         if (CurrentTag != TAG) return;
         gameObject.SetActive(false);
         enabled = false;
+        // The pop-up under the dialog answers its buttons again.
+        CurrentTag = Menu.INSTANCE.currentMenuTag;
     }
     #endregion
 
@@ -108,7 +123,7 @@ public class MenuRealName : MenuAbs
         if (CurrentTag != TAG) return;
         AudioManager.INSTANCE.Play("UI/button2");
         string id = idLabel.text.Trim();
-        if (!IsValidId(id))
+        if (nameLabel.text.Trim() == string.Empty || !IsValidId(id))
         {
             tipLabel.text = IdError;
             return;

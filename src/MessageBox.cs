@@ -25,6 +25,18 @@ public class MessageBox : MonoBehaviour
 
 	System.Action onConfirm;
 	int mode;
+	/// <summary>
+	/// Changes with each box's texts: the setters SetConfirmAdv hands back write only their own box.
+	/// </summary>
+	int textsKey;
+
+	/// <summary>
+	/// A mode 1 box is open: no other box replaces it or writes into its lines until it is confirmed.
+	/// </summary>
+	bool Held
+	{
+		get { return rootObj.activeSelf && mode == 1; }
+	}
 
 	void Awake()
 	{
@@ -35,6 +47,7 @@ public class MessageBox : MonoBehaviour
 	{
 		if (msgId != 179)
 		{
+			if (Held) return;
 			SetTexts(texts[msgId][0], "确定", null, 0);
 			text1Label.text = texts[msgId][1];
 		}
@@ -47,8 +60,11 @@ public class MessageBox : MonoBehaviour
 	/// </summary>
 	public void ShowWithMsg(int msgId, int a, int b, int c, string msg)
 	{
-		Show(msgId, a, b, c);
-		text2Label.text = CommonTools.ConvertRewardString(msg);
+		if (!Held)
+		{
+			Show(msgId, a, b, c);
+			text2Label.text = CommonTools.ConvertRewardString(msg);
+		}
 		Profile.GrantReward(msg);
 		if (Menu.INSTANCE != null)
 		{
@@ -61,13 +77,17 @@ public class MessageBox : MonoBehaviour
 	/// </summary>
 	public void SetConfirmAdv(string title, string button, System.Action onConfirm, out System.Action<string> text1, out System.Action<string> text2, int mode)
 	{
+		text1 = text2 = s => { };
+		if (Held) return;
 		SetTexts(title == string.Empty ? "提示" : title, button == string.Empty ? "确定" : button, onConfirm, mode);
-		text1 = s => text1Label.text = s;
-		text2 = s => text2Label.text = s;
+		int key = textsKey;
+		text1 = s => { if (textsKey == key) text1Label.text = s; };
+		text2 = s => { if (textsKey == key) text2Label.text = s; };
 	}
 
 	void SetTexts(string title, string button, System.Action onConfirm, int mode)
 	{
+		textsKey++;
 		titleLabel.text = title;
 		buttonLabel.text = button;
 		text1Label.text = string.Empty;

@@ -143,12 +143,51 @@ public class RealNameTests
         dialog.ConfirmClick();
         Assert.Equal(MenuRealName.IdError, dialog.tipLabel.text);
         Assert.False(Profile.isUserLogin);
-        dialog.idLabel.text = "11010520100307123X";
+        dialog.nameLabel.text = "张三";
+        dialog.idLabel.text = "110105201003071239";
         dialog.ConfirmClick();
         Host.Run(1);
         Assert.False(dialog.gameObject.activeSelf);
         Assert.True(Profile.isUserLogin);
         Assert.Equal(2010, Profile.bornYear);
+    }
+
+    [Fact]
+    public void RealNameDialog_NeedsNameRealPastBirthDateAndCheckDigit()
+    {
+        TestSetup.Fresh();
+        Menu menu = Game(Day, 0);
+        MenuRealName dialog = menu.mRealName;
+        dialog.Show();
+        foreach (string[] entry in new[] { new[] { "", "110105201003071239" }, new[] { "张三", "000000000000000000" },
+            new[] { "张三", "110105201003071238" }, new[] { "张三", "110105202503071236" } })
+        {
+            dialog.nameLabel.text = entry[0];
+            dialog.idLabel.text = entry[1];
+            dialog.ConfirmClick();
+            Assert.Equal(MenuRealName.IdError, dialog.tipLabel.text);
+            Assert.False(Profile.isUserLogin);
+        }
+        Assert.Equal(0, Profile.bornYear);
+    }
+
+    [Fact]
+    public void RealNameDialogClosed_PopupUnderItAnswersAgain()
+    {
+        TestSetup.Fresh();
+        Menu menu = Game(Day, 0);
+        SaleControl.current = new SaleData { saleType = SaleType.Gem, saleIndex = 1, duration = 7200 };
+        SaleControl.packageStartTime = Day;
+        menu.mMission.leftbar.SaleClick();
+        Host.Run(0.5f);
+        menu.mGemSales.BuyClick();
+        Host.Run(0.5f);
+        menu.mRealName.CloseClick();
+        Host.Run(0.5f);
+        Assert.False(menu.mRealName.gameObject.activeSelf);
+        Host.Press(KeyCode.Escape);
+        Host.Run(0.5f);
+        Assert.False(menu.mGemSales.gameObject.activeSelf);
     }
 
     [Fact]
@@ -208,6 +247,44 @@ public class RealNameTests
         Assert.Equal("当日剩余时间:[ff0000]0分钟[-]", Box.text2Label.text);
         Box.ConfirmClick();
         Assert.True(Application.isQuitRequested);
+    }
+
+    [Fact]
+    public void Minor_LimitBoxStaysUntilConfirmed_OtherBoxesWaitBehindIt()
+    {
+        TestSetup.Fresh();
+        PlayerPrefs.SetString("RN_lastGameDate", Day.AddHours(-3).ToString());
+        PlayerPrefs.SetInt("RN_oneDayPlayTime", 89);
+        Menu menu = Game(Day, 2011);
+        Minutes(1);
+        Box.ShowWithMsg(100, 0, 0, 0, "gold,60");
+        Box.Show(170, 1, 300, 0);
+        RN.Buy("gold", 60, s => { });
+        Assert.Equal(60, Profile.Gold);
+        Assert.Equal(RealNameController.ChildTimeLess, Box.text1Label.text);
+        Assert.Equal("当日剩余时间:[ff0000]0分钟[-]", Box.text2Label.text);
+        Assert.False(Box.closeButton.activeSelf);
+        Box.ConfirmClick();
+        Assert.True(Application.isQuitRequested);
+    }
+
+    [Fact]
+    public void Minor_RemainLineWritesOnlyItsOwnBox()
+    {
+        TestSetup.Fresh();
+        PlayerPrefs.SetString("RN_lastGameDate", Day.AddHours(-3).ToString());
+        Game(Day, 2014);
+        Minutes(1);
+        Assert.StartsWith("剩余游戏时间", Box.text2Label.text);
+        Box.CloseClick();
+        Box.ShowWithMsg(100, 0, 0, 0, "gold,60");
+        Minutes(1);
+        Assert.Equal("宝石 x60", Box.text2Label.text);
+        Box.CloseClick();
+        Box.Show(170, 1, 300, 0);
+        Minutes(1);
+        Assert.Equal("宝石不足！", Box.text1Label.text);
+        Assert.Equal(string.Empty, Box.text2Label.text);
     }
 
     [Fact]
