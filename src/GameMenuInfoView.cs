@@ -19,6 +19,7 @@ public class GameMenuInfoView : IgnoreTimeScale
     public float ShowSentence(string name, string content)
     {
         isShown = true;
+        timer = 0;
         posTweener.Play(true);
         panelTweener.Play(true);
         iconSprite.spriteName = name;

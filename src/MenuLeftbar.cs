@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The offers bar: a button for the current sale and one for the featured pack.
+/// The offers bar: a button for the current sale while it has time left and one for the featured pack.
 /// </summary>
 public class MenuLeftbar : MonoBehaviour
 {
@@ -11,7 +11,8 @@ public class MenuLeftbar : MonoBehaviour
 
 	public void Refresh()
 	{
-		saleButton.SetActive(SaleControl.current != null);
+		saleButton.SetActive(SaleControl.current != null
+			&& (NoticeDatas.ApplicationNowTime - SaleControl.packageStartTime).TotalSeconds < SaleControl.current.duration);
 		topPackIndex = PackageDatas.RandomTopPackage();
 		topPackButton.SetActive(topPackIndex >= 0);
 	}

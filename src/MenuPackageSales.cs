@@ -239,11 +239,13 @@ public class MenuPackageSales : MenuAbs
 	public void BuyClick()
 	{
         if (CurrentTag != TAG) return;
-        // Success records the weapon package, clears the current sale (closing the pop-up on the
-        // next tick) and hides the full-screen loading.
+        // Success records the weapon package, clears and saves the current sale (closing the pop-up
+        // on the next tick), refreshes the offers bar and hides the full-screen loading.
         IabController.purchaseSuccessAct = ()=>{
 			Menu.WeaponPackageBuyed(currentData);
 			SaleControl.current = null;//将它设为空
+			Profile.SetSaleData();
+			Menu.INSTANCE.mMission.leftbar.Refresh();
 			FullScreenLoading.Hide();
 		};
 		IabController.saleAmount = 0f;

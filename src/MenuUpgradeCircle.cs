@@ -29,6 +29,7 @@ public class MenuUpgradeCircle : MonoBehaviour
         this.alphaTweener.to = 0.392f;
         this.alphaTweener.ResetFactor();
         this.alphaTweener.ResetStart();
+        this.alphaTweener.callWhenFinished = null;
         this.alphaTweener.Play(true);
     }
 

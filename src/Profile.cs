@@ -2,7 +2,8 @@ using UnityEngine;
 using LitJson;
 
 /// <summary>
-/// The player's profile. Every value is read and written straight through PlayerPrefs.
+/// The player's profile. Every value but the two headshot counts (kept in memory) is read and
+/// written straight through PlayerPrefs.
 /// </summary>
 public class Profile
 {

@@ -131,17 +131,24 @@ public class MenuTests
 		Assert.Equal(new[] { "Bg/menu" }, music());
 	}
 
-	[Fact]
-	public void InfoLineHidesAfterFiveSecondsAndShowsOnNextSentence()
+	static GameMenuInfoView InfoView()
 	{
 		TestSetup.Fresh();
 		GameObject go = new GameObject("info");
 		go.SetActive(false);
-		UIPanel panel = go.AddComponent<UIPanel>();
+		go.AddComponent<UIPanel>();
 		go.AddComponent<TweenUIPanel>().from = 0;
 		go.AddComponent<TweenPosition>();
 		GameMenuInfoView view = go.AddComponent<GameMenuInfoView>();
 		Host.Wire(go).SetActive(true);
+		return view;
+	}
+
+	[Fact]
+	public void InfoLineHidesAfterFiveSecondsAndShowsOnNextSentence()
+	{
+		GameMenuInfoView view = InfoView();
+		UIPanel panel = view.GetComponent<UIPanel>();
 		Assert.Equal(28f, view.ShowSentence("Tom", "Go left"));
 		Assert.Equal("Tom:", view.titleLabel.text);
 		Assert.Equal(new Vector3(-100, 0, 0), view.iconSprite.transform.localPosition);
@@ -155,7 +162,19 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void UpgradeCircleSpinsFastOnShowAndSlowWhileFadingOut()
+	public void InfoLineShowsEachSentenceFiveSecondsFromWhenItIsSaid()
+	{
+		GameMenuInfoView view = InfoView();
+		view.ShowSentence("Tom", "Go left");
+		Host.Run(3f);
+		view.ShowSentence("Tom", "Go right");
+		Host.Run(4.5f);
+		Assert.Equal(1f, view.GetComponent<UIPanel>().alpha);
+		Host.Run(2f);
+		Assert.Equal(0f, view.GetComponent<UIPanel>().alpha);
+	}
+
+	static MenuUpgradeCircle Circle()
 	{
 		TestSetup.Fresh();
 		GameObject go = new GameObject("circle");
@@ -164,6 +183,27 @@ public class MenuTests
 		spriteGo.transform.parent = go.transform;
 		circle.sprite = spriteGo.AddComponent<UISprite>();
 		circle.alphaTweener = spriteGo.AddComponent<TweenUIAlpha>();
+		return circle;
+	}
+
+	[Fact]
+	public void UpgradeCircleShownAfterAHideStaysShown()
+	{
+		MenuUpgradeCircle circle = Circle();
+		circle.Show();
+		circle.Hide();
+		Host.Run(1.2f);
+		circle.Show();
+		Host.Run(2f);
+		Assert.True(circle.gameObject.activeSelf);
+		Assert.Equal(0.392f, circle.sprite.alpha, 3);
+	}
+
+	[Fact]
+	public void UpgradeCircleSpinsFastOnShowAndSlowWhileFadingOut()
+	{
+		MenuUpgradeCircle circle = Circle();
+		GameObject go = circle.gameObject;
 		Func<float> turned = () => circle.sprite.transform.localEulerAngles.z;
 		circle.Show();
 		Time.timeScale = 0;

@@ -89,6 +89,36 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void PaidPackageSaleIsSavedClearedAndLeavesTheOffersBar()
+	{
+		TestSetup.Fresh();
+		Menu menu = TestSetup.AdultMenu();
+		SaleControl.current = new SaleData { saleType = SaleType.Package, saleIndex = 2, duration = 5 * 3600 };
+		SaleControl.packageStartTime = NoticeDatas.ApplicationNowTime;
+		Profile.SetSaleData();
+		menu.mMission.leftbar.SaleClick();
+		AppStore.willPay = true;
+		menu.mPackageSales.BuyClick();
+		Assert.False(menu.mMission.leftbar.saleButton.activeSelf);
+		Profile.Load();
+		Assert.Null(SaleControl.current);
+	}
+
+	[Fact]
+	public void OffersBarHidesTheButtonOfAnEndedSale()
+	{
+		TestSetup.Fresh();
+		Menu menu = TestSetup.AdultMenu();
+		SaleControl.current = new SaleData { saleType = SaleType.Gem, duration = 3600 };
+		SaleControl.packageStartTime = NoticeDatas.ApplicationNowTime.AddSeconds(-3599);
+		menu.mMission.leftbar.Refresh();
+		Assert.True(menu.mMission.leftbar.saleButton.activeSelf);
+		SaleControl.packageStartTime = NoticeDatas.ApplicationNowTime.AddSeconds(-3600);
+		menu.mMission.leftbar.Refresh();
+		Assert.False(menu.mMission.leftbar.saleButton.activeSelf);
+	}
+
+	[Fact]
 	public void FestivalPackClosesOnceWhenItsTimeRunsOut()
 	{
 		TestSetup.Fresh();
