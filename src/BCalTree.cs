@@ -158,7 +158,7 @@ public class BCalTree
 			dataList[i].Reset();
 			inputStack.Push(dataList[i]);
 		}
-		do
+		while (inputStack.Count > 0)
 		{
 			CalData current = inputStack.Pop();
 			// A closing bracket removes the reduced inner item and its opening bracket. The item
@@ -246,7 +246,6 @@ public class BCalTree
 				workStack.Push(current);
 			}
 		}
-		while (inputStack.Count > 0);
 		if (workStack.Count == 1)
 		{
 			return workStack.Pop().treeNode;

@@ -68,7 +68,7 @@ public class CalData
 		{
 			try
 			{
-				_value = float.Parse(D);
+				_value = float.Parse(D, global::System.Globalization.CultureInfo.InvariantCulture);
 				type = 0;
 			}
 			catch (global::System.Exception)

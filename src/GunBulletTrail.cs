@@ -141,7 +141,7 @@ public class GunBulletTrail : GunBulletBase {
         {
             hitPart = new Vector2(1, 1);
 
-            force.x -= 0.15f;
+            force.x += 0.15f;
             force = force / 2;
         }
         else if (part.EndsWith("leftleg"))

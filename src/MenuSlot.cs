@@ -102,6 +102,7 @@ public class MenuSlot : MenuAbs
         }
         else if(gemSpinTimes <= 30)
         {
+            isGetWeapon = false;
             GunData gund = ProfileGunData.GetGunData("M60");
             if(!gund.isOwned)
             {
@@ -252,7 +253,10 @@ public class MenuSlot : MenuAbs
         {
             arr += di1.name + "," + di1.count * mulScale + ";";
         }
-        arr += di2.name + "," + di2.count * mulScale;
+        if (!di2.name.Equals("mul"))
+        {
+            arr += di2.name + "," + di2.count * mulScale;
+        }
 
         // A weapon replaces the whole reel reward. It never applies on the free spin.
         if(!isFirstSpin && isGetWeapon)

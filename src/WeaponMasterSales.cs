@@ -119,7 +119,11 @@ public class WeaponMasterSales : MenuAbs
 			leftTopSale.spriteName = "package_once";
 			price.gameObject.SetActive(true);
 			priceSprite.gameObject.SetActive(true);
+			nowPrice.gameObject.SetActive(false);
+			redLine.gameObject.SetActive(false);
+			originPrice.gameObject.SetActive(false);
 			discount.gameObject.SetActive(false);
+			arrow.gameObject.SetActive(false);
 		}else{
 			leftTopSale.spriteName = "package_duration";
 			discount.spriteName = "discount_" + data.discount;

@@ -31,6 +31,8 @@ public class ZombieBornNode : TriggerNode
     {
         // Wave copies are rebuilt on each entry and scaled by the current hardValue.
         WaveCount = waves.Count;
+        // Copies dropped on a re-entry take their unborn zombies off the kill target.
+        foreach (ZombieBornPoolCopyed old in copyedPool) totalCount -= old.count - old.nowCount;
         copyedPool.Clear();
         for (int i = 0; i < WaveCount; i++) {
             ZombieBornPoolCopyed copy = new ZombieBornPoolCopyed(waves[i], hardValue);

@@ -86,6 +86,19 @@ public class BattleTests
 		Host.Frame();
 		Assert.Single(StgZombieBornDealer.zombies);
 		Assert.True(born.isFinished);
+		ZombieBornNode again = Born(new StgZombieWave { count = 2, interval = 1, position = new Vector3(0, 0, 60) });
+		again.isTrigger = again.KillAllToNext = true;
+		again.triggerPosition = born.triggerPosition;
+		Run(again);
+		Host.Run(0.2f);
+		Assert.Equal(2, StgZombieBornDealer.zombies.Count);
+		scene.hero.transform.position = Vector3.zero;
+		Host.Frame();
+		scene.hero.transform.position = new Vector3(0, 0, 41);
+		Host.Run(1.2f);
+		foreach (ZombieAbs zombie in StgZombieBornDealer.zombies.ToArray()) zombie.Hit(100, Vector2.zero, Vector2.zero, 1);
+		Host.Frame();
+		Assert.True(again.isFinished);
 	}
 
 	[Fact]

@@ -19,6 +19,10 @@ public class FormulaTests
 	public void FormulaWithVariablesIsCalculated()
 	{
 		Assert.Equal(10f, Calc("a * 2 + b", new Dictionary<string, float> { { "a", 3 }, { "b", 4 } }));
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		Assert.Equal(3f, Calc("1.5 * 2"));
+		System.Globalization.CultureInfo.CurrentCulture = culture;
 	}
 
 	[Theory]

@@ -183,10 +183,16 @@ public class ShopTests
 		Assert.False(master.gameObject.activeSelf);
 		Assert.Equal(new Vector3(1, 1, 0), master.word.transform.localPosition);
 		Assert.False(ProfileGunData.GetGunData("Death").isOwned);
+		master.packageIndex = 2;
+		master.Show();
+		Assert.True(master.originPrice.gameObject.activeSelf);
+		master.CloseClick();
+		Host.Run(1f);
 		master.packageIndex = 1;
 		master.Show();
 		Assert.Equal("package_once", master.leftTopSale.spriteName);
 		Assert.False(master.discount.gameObject.activeSelf);
+		Assert.False(master.originPrice.gameObject.activeSelf || master.nowPrice.gameObject.activeSelf || master.arrow.gameObject.activeSelf);
 		Assert.Equal(1, ended);
 	}
 

@@ -136,6 +136,9 @@ public class SlotTests
 		MenuSlot slot = Open();
 		Spin(slot, Item("mul", 2), Item("mul", 3), Item("gold", 10));
 		Assert.Equal(60, Profile.Gold);
+		Spin(slot, Item("gold", 10), Item("gold", 5), Item("mul", 2));
+		Assert.Equal(30, Profile.Gold);
+		Assert.Equal(0, PlayerPrefs.GetInt("item_mul", 0));
 	}
 
 	[Fact]
