@@ -1,10 +1,10 @@
-using global::UnityEngine;
+using UnityEngine;
 
 public class BoomShakeEffect : MonoBehaviour
 {
 	private Transform trans;
 
-	private global::UnityEngine.Vector3 scale;
+	private Vector3 scale;
 
 	private float interval;
 
@@ -16,13 +16,13 @@ public class BoomShakeEffect : MonoBehaviour
 
 	private float alpha = 1f;
 
-	private global::UnityEngine.Vector3 offset = global::UnityEngine.Vector3.zero;
+	private Vector3 offset = Vector3.zero;
 
 	/// <summary>
 	/// Moves the object back and forth toward scale. Each turn of the timer lowers the amplitude by
 	/// damp, so damp 0.25 stops the shake after four turns.
 	/// </summary>
-	public static BoomShakeEffect Begin(GameObject go, global::UnityEngine.Vector3 scale, float interval, float damp)
+	public static BoomShakeEffect Begin(GameObject go, Vector3 scale, float interval, float damp)
 	{
 		BoomShakeEffect boomShakeEffect = go.AddComponent<BoomShakeEffect>();
 		boomShakeEffect.trans = go.transform;
@@ -34,8 +34,8 @@ public class BoomShakeEffect : MonoBehaviour
 
 	private void Update()
 	{
-		timer += global::UnityEngine.Time.deltaTime * (float)dir;
-		timer = global::UnityEngine.Mathf.Clamp(timer, 0f, interval);
+		timer += Time.deltaTime * dir;
+		timer = Mathf.Clamp(timer, 0f, interval);
 		if (timer >= interval)
 		{
 			dir = -1;
@@ -46,17 +46,17 @@ public class BoomShakeEffect : MonoBehaviour
 			dir = 1;
 			alpha -= damp;
 		}
-		alpha = global::UnityEngine.Mathf.Max(0f, alpha);
+		alpha = Mathf.Max(0f, alpha);
 		// The last offset is taken off before the new one is added, so the shake never drifts.
 		// When the shake ends the object is back at its rest position.
 		trans.localPosition -= offset;
-		global::UnityEngine.Vector3 shift = scale * alpha * (timer / interval);
+		Vector3 shift = scale * alpha * (timer / interval);
 		trans.localPosition += shift;
 		offset = shift;
 		if (alpha <= 0f)
 		{
 			trans.localPosition -= offset;
-			global::UnityEngine.Object.Destroy(this);
+			Object.Destroy(this);
 		}
 	}
 }

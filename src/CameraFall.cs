@@ -1,4 +1,4 @@
-using global::UnityEngine;
+using UnityEngine;
 
 public class CameraFall : MonoBehaviour
 {
