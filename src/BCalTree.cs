@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using UnityEngine;
+
 /// <summary>
 /// Expression tree node. Leaves hold a number (type 0) or a variable name (type 1); operator nodes
 /// (type 2) always have a right child, and the left child is missing only for a leading minus.
@@ -22,7 +25,7 @@ public class BCalTree
 			{
 				return data._value;
 			}
-			global::UnityEngine.Debug.LogError((object)"BCalTree No Data");
+			Debug.LogError("BCalTree No Data");
 			return 0f;
 		}
 	}
@@ -48,16 +51,16 @@ public class BCalTree
 	{
 		if (rightTree != null)
 		{
-			if (data.type != 2)
+			if (data.type != CalData.D_Operator)
 			{
-				global::UnityEngine.Debug.LogError((object)"fuck one dog ");
+				Debug.LogError("fuck one dog ");
 			}
 			if (leftTree != null)
 			{
 				leftTree.Calculate();
 			}
 			rightTree.Calculate();
-			if (data.type == 2)
+			if (data.type == CalData.D_Operator)
 			{
 				float leftValue = 0f;
 				// With no left operand the left side counts as 0, so "- 3" gives 0 - 3 = -3.
@@ -80,9 +83,9 @@ public class BCalTree
 				case '/':
 					// A divisor below 0.0001 in size gives 1 instead of a division; remainder by
 					// such a value keeps the left value.
-					if (global::UnityEngine.Mathf.Abs(rightValue) < 0.0001f)
+					if (Mathf.Abs(rightValue) < 0.0001f)
 					{
-						global::UnityEngine.Debug.LogError((object)"another is zero");
+						Debug.LogError("another is zero");
 						data._value = 1f;
 					}
 					else
@@ -91,9 +94,9 @@ public class BCalTree
 					}
 					break;
 				case '%':
-					if (global::UnityEngine.Mathf.Abs(rightValue) < 0.0001f)
+					if (Mathf.Abs(rightValue) < 0.0001f)
 					{
-						global::UnityEngine.Debug.LogError((object)"another is zero");
+						Debug.LogError("another is zero");
 						data._value = leftValue;
 					}
 					else
@@ -102,28 +105,28 @@ public class BCalTree
 					}
 					break;
 				case '^':
-					data._value = global::UnityEngine.Mathf.Pow(leftValue, rightValue);
+					data._value = Mathf.Pow(leftValue, rightValue);
 					break;
 				case '@':
-					data._value = global::UnityEngine.Mathf.Max(leftValue, rightValue);
+					data._value = Mathf.Max(leftValue, rightValue);
 					break;
 				case '#':
-					data._value = global::UnityEngine.Mathf.Min(leftValue, rightValue);
+					data._value = Mathf.Min(leftValue, rightValue);
 					break;
 				}
 			}
 			else
 			{
-				global::UnityEngine.Debug.LogError((object)("no leaf!! " + data._valueName));
+				Debug.LogError("no leaf!! " + data._valueName);
 			}
 		}
 		else
 		{
-			if (data.type == 0)
+			if (data.type == CalData.D_RawData)
 			{
 				return;
 			}
-			if (data.type == 1)
+			if (data.type == CalData.D_Data)
 			{
 				// Without a lookup set through SetGetValueAction, every variable evaluates to 0.
 				if (getValueAction != null)
@@ -133,12 +136,12 @@ public class BCalTree
 				else
 				{
 					data._value = 0f;
-					global::UnityEngine.Debug.LogError((object)("no data!!:" + data._valueName));
+					Debug.LogError("no data!!:" + data._valueName);
 				}
 			}
 			else
 			{
-				global::UnityEngine.Debug.LogError((object)"no leaf!!");
+				Debug.LogError("no leaf!!");
 			}
 		}
 	}
@@ -148,10 +151,10 @@ public class BCalTree
 	/// left to right. Reset is needed so the same list can be parsed again. Returns null unless
 	/// exactly one item is left.
 	/// </summary>
-	public static BCalTree CreateFromList(global::System.Collections.Generic.List<CalData> dataList)
+	public static BCalTree CreateFromList(List<CalData> dataList)
 	{
-		global::System.Collections.Generic.Stack<CalData> inputStack = new global::System.Collections.Generic.Stack<CalData>();
-		global::System.Collections.Generic.Stack<CalData> workStack = new global::System.Collections.Generic.Stack<CalData>();
+		Stack<CalData> inputStack = new Stack<CalData>();
+		Stack<CalData> workStack = new Stack<CalData>();
 		int count = dataList.Count;
 		for (int i = count - 1; i >= 0; i--)
 		{
@@ -163,13 +166,13 @@ public class BCalTree
 			CalData current = inputStack.Pop();
 			// A closing bracket removes the reduced inner item and its opening bracket. The item
 			// goes back onto the input so the operators outside the bracket can use it.
-			if (current.processType == 4)
+			if (current.processType == CalData.D_RIGHT_BRA)
 			{
 				CalData inner = workStack.Pop();
 				CalData leftBracket = workStack.Pop();
 				inputStack.Push(inner);
 			}
-			else if (current.processType == 0 || current.processType == 1)
+			else if (current.processType == CalData.D_RawData || current.processType == CalData.D_Data)
 			{
 				CalData top = null;
 				if (workStack.Count > 0)
@@ -180,7 +183,7 @@ public class BCalTree
 				{
 					// Built operator nodes have processType 0, so a finished subtree is handled
 					// like a number.
-					if (top.processType == 2)
+					if (top.processType == CalData.D_Operator)
 					{
 						CalData next = null;
 						if (inputStack.Count > 0)
@@ -203,7 +206,7 @@ public class BCalTree
 								bool hasLeft = false;
 								// An opening bracket or an empty stack below the operator means it
 								// has no left operand.
-								if (workStack.Count > 0 && workStack.Peek().type != 3)
+								if (workStack.Count > 0 && workStack.Peek().type != CalData.D_LEFT_BRA)
 								{
 									hasLeft = true;
 								}

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using UnityEngine;
+
 /// <summary>
 /// One formula token. processType starts equal to type and becomes 0 once an operator has its
 /// children.
@@ -14,7 +17,7 @@ public class CalData
 
 	public const int D_RIGHT_BRA = 4;
 
-	public global::System.Collections.Generic.Dictionary<string, float> dataMap;
+	public Dictionary<string, float> dataMap;
 
 	public string _valueName = string.Empty;
 
@@ -32,35 +35,35 @@ public class CalData
 	/// A single character is a bracket, an operator in MathParser.keepChar, or an operand. Any text
 	/// that float.Parse rejects becomes a variable name.
 	/// </summary>
-	public CalData(string D)
+	public CalData(string token)
 	{
-		if (D.Length == 1)
+		if (token.Length == 1)
 		{
-			char c = D.ToCharArray()[0];
+			char c = token[0];
 			if (c.Equals('('))
 			{
-				type = 3;
+				type = D_LEFT_BRA;
 			}
 			else if (c.Equals(')'))
 			{
-				type = 4;
+				type = D_RIGHT_BRA;
 			}
 			else if (MathParser.keepChar.Contains(c))
 			{
-				type = 2;
+				type = D_Operator;
 				oprator = c;
 			}
 			else
 			{
 				try
 				{
-					_value = float.Parse(D);
-					type = 0;
+					_value = float.Parse(token);
+					type = D_RawData;
 				}
-				catch (global::System.Exception)
+				catch (System.Exception)
 				{
-					_valueName = D;
-					type = 1;
+					_valueName = token;
+					type = D_Data;
 				}
 			}
 		}
@@ -68,13 +71,13 @@ public class CalData
 		{
 			try
 			{
-				_value = float.Parse(D, global::System.Globalization.CultureInfo.InvariantCulture);
-				type = 0;
+				_value = float.Parse(token, System.Globalization.CultureInfo.InvariantCulture);
+				type = D_RawData;
 			}
-			catch (global::System.Exception)
+			catch (System.Exception)
 			{
-				_valueName = D;
-				type = 1;
+				_valueName = token;
+				type = D_Data;
 			}
 		}
 		treeNode = new BCalTree();
@@ -87,39 +90,39 @@ public class CalData
 		processType = type;
 	}
 
-	public void SetTreeNode(CalData d1, CalData d2)
+	public void SetTreeNode(CalData left, CalData right)
 	{
 		if (treeNode != null)
 		{
-			if (d1 != null)
+			if (left != null)
 			{
-				treeNode.leftTree = d1.treeNode;
+				treeNode.leftTree = left.treeNode;
 			}
-			treeNode.rightTree = d2.treeNode;
-			processType = 0;
+			treeNode.rightTree = right.treeNode;
+			processType = D_RawData;
 			// Only '-' may lack a left operand without being logged.
-			if (d1 == null || d1.treeNode == null)
+			if (left == null || left.treeNode == null)
 			{
-				if (type == 2)
+				if (type == D_Operator)
 				{
 					if (oprator != '-')
 					{
-						global::UnityEngine.Debug.Log((object)("treeNode error:" + (d1 != null ? d1.Value : null)));
+						Debug.Log("treeNode error:" + (left != null ? left.Value : null));
 					}
 				}
 				else
 				{
-					global::UnityEngine.Debug.Log((object)("treeNode error:" + (d1 != null ? d1.Value : null)));
+					Debug.Log("treeNode error:" + (left != null ? left.Value : null));
 				}
 			}
-			if (d2.treeNode == null)
+			if (right.treeNode == null)
 			{
-				global::UnityEngine.Debug.Log((object)("treeNode error:" + d2.Value));
+				Debug.Log("treeNode error:" + right.Value);
 			}
 		}
 		else
 		{
-			global::UnityEngine.Debug.Log((object)("treeNode error:" + Value));
+			Debug.Log("treeNode error:" + Value);
 		}
 	}
 
@@ -129,11 +132,11 @@ public class CalData
 	/// </summary>
 	public int GetPriority()
 	{
-		if (type == 3)
+		if (type == D_LEFT_BRA)
 		{
 			return 3;
 		}
-		if (type == 2)
+		if (type == D_Operator)
 		{
 			int result = 0;
 			switch (oprator)
@@ -172,15 +175,15 @@ public class CalData
 	{
 		switch (type)
 		{
-		case 0:
+		case D_RawData:
 			return " Raw:" + _value;
-		case 1:
+		case D_Data:
 			return " Data:" + _valueName;
-		case 2:
+		case D_Operator:
 			return " OPER:" + oprator;
-		case 3:
+		case D_LEFT_BRA:
 			return " BR:(";
-		case 4:
+		case D_RIGHT_BRA:
 			return " BR:)";
 		default:
 			return string.Empty;
@@ -196,19 +199,19 @@ public class CalData
 		{
 			switch (type)
 			{
-			case 0:
+			case D_RawData:
 				return _value;
-			case 1:
+			case D_Data:
 				if (dataMap != null && dataMap.ContainsKey(_valueName))
 				{
 					return dataMap[_valueName];
 				}
 				return 0;
-			case 2:
+			case D_Operator:
 				return oprator;
-			case 3:
+			case D_LEFT_BRA:
 				return "(";
-			case 4:
+			case D_RIGHT_BRA:
 				return ")";
 			default:
 				return 0;
