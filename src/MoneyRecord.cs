@@ -14,21 +14,21 @@ public class MoneyRecord
 	/// </summary>
 	public float GetRecord(string utcStartTime, string utcEndTime)
 	{
-		RecordData recordData = new RecordData();
-		recordData.Time = utcStartTime;
-		RecordData recordData2 = new RecordData();
-		recordData2.Time = utcEndTime;
+		RecordData start = new RecordData();
+		start.Time = utcStartTime;
+		RecordData end = new RecordData();
+		end.Time = utcEndTime;
 		int count = this.recordList.Count;
-		float num = 0f;
+		float total = 0f;
 		for (int i = 0; i < count; i++)
 		{
-			RecordData recordData3 = this.recordList[i];
-			if (RecordData.CompareTime(recordData3, recordData) >= 0 && RecordData.CompareTime(recordData3, recordData2) <= 0)
+			RecordData record = this.recordList[i];
+			if (RecordData.CompareTime(record, start) >= 0 && RecordData.CompareTime(record, end) <= 0)
 			{
-				num += recordData3.GetAmount();
+				total += record.GetAmount();
 			}
 		}
-		return num;
+		return total;
 	}
 }
 
@@ -133,12 +133,12 @@ public class MoneyRecords
 		}
 		try
 		{
-			string json2 = CommonTools.DecodeString(PlayerPrefs.GetString(CommonTools.EncodeString("GemRecord"), "null"));
-			this.gemRecord = LitJson.JsonMapper.ToObject<MoneyRecord>(json2);
+			string json = CommonTools.DecodeString(PlayerPrefs.GetString(CommonTools.EncodeString("GemRecord"), "null"));
+			this.gemRecord = LitJson.JsonMapper.ToObject<MoneyRecord>(json);
 		}
-		catch (System.Exception ex2)
+		catch (System.Exception ex)
 		{
-			Debug.Log(ex2.StackTrace);
+			Debug.Log(ex.StackTrace);
 			this.gemRecord = new MoneyRecord();
 			this.SaveGem();
 		}
