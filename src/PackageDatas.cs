@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// Static catalogue of shop gift packs. Callers index alllist by packageIndex, so each pack's
 /// packageIndex must equal its position in the list.
@@ -51,7 +53,7 @@ public class PackageDatas
 	/// Shared mutable state. ChangePackages edits these entries in place, so the edits last for the
 	/// rest of the session.
 	/// </summary>
-	public static System.Collections.Generic.List<PackageData> alllist = new System.Collections.Generic.List<PackageData>();
+	public static List<PackageData> alllist = new List<PackageData>();
 
 	public static void LoadDatas()
 	{
@@ -405,33 +407,28 @@ public class PackageDatas
 	/// </summary>
 	public static int RandomTopPackage()
 	{
-		System.Collections.Generic.List<int> list = new System.Collections.Generic.List<int>();
-		System.Collections.Generic.List<float> list2 = new System.Collections.Generic.List<float>();
-		System.Collections.Generic.List<PackageData> availablePackages = GetAvailablePackages();
-		using (System.Collections.Generic.List<PackageData>.Enumerator enumerator = availablePackages.GetEnumerator())
+		List<int> candidates = new List<int>();
+		List<float> weights = new List<float>();
+		foreach (PackageData current in GetAvailablePackages())
 		{
-			while (enumerator.MoveNext())
+			// Only packs 21 to 25 can be featured. Pack 26 is not in this check, even though
+			// its setup matches 21-24.
+			if (current.packageIndex == 21 || current.packageIndex == 22 || current.packageIndex == 23 || current.packageIndex == 24 || current.packageIndex == 25)
 			{
-				PackageData current = enumerator.Current;
-				// Only packs 21 to 25 can be featured. Pack 26 is not in this check, even though
-				// its setup matches 21-24.
-				if (current.packageIndex == 21 || current.packageIndex == 22 || current.packageIndex == 23 || current.packageIndex == 24 || current.packageIndex == 25)
-				{
-					list.Add(current.packageIndex);
-					// Every candidate gets weight 1, so each one is equally likely.
-					list2.Add(1f);
-				}
+				candidates.Add(current.packageIndex);
+				// Every candidate gets weight 1, so each one is equally likely.
+				weights.Add(1f);
 			}
 		}
 		// An empty candidate list never reaches RandomList and returns -1 instead.
-		if (list.Count > 0)
+		if (candidates.Count > 0)
 		{
 			RandomList<int> randomList = new RandomList<int>();
 			int i = 0;
-			int count = list.Count;
+			int count = candidates.Count;
 			while (i < count)
 			{
-				randomList.Add(list2[i], list[i]);
+				randomList.Add(weights[i], candidates[i]);
 				i++;
 			}
 			return randomList.RandomValue();
@@ -465,19 +462,19 @@ public class PackageDatas
 	public static void ChangePackages()
 	{
 		// Holds the packageIndex values to force-hide. It currently contains only pack 1.
-		System.Collections.Generic.List<int> list = new System.Collections.Generic.List<int>(new int[]
+		List<int> hiddenIndexes = new List<int>(new int[]
 		{
 			1
 		});
-		foreach (PackageData all in alllist)
+		foreach (PackageData package in alllist)
 		{
-			if (list.Contains(all.packageIndex))
+			if (hiddenIndexes.Contains(package.packageIndex))
 			{
-				all.isForceHide = true;
+				package.isForceHide = true;
 			}
-			if (all.packageIndex == 8 || all.packageIndex == 14)
+			if (package.packageIndex == 8 || package.packageIndex == 14)
 			{
-				all.dependOnPackage = false;
+				package.dependOnPackage = false;
 			}
 		}
 	}
@@ -486,7 +483,7 @@ public class PackageDatas
 	/// Builds a new list of packs whose CheckAvailable passes, loading the catalogue first if
 	/// needed. The result is a fresh list, but it holds the same shared PackageData objects.
 	/// </summary>
-	public static System.Collections.Generic.List<PackageData> GetAvailablePackages()
+	public static List<PackageData> GetAvailablePackages()
 	{
 		if (alllist.Count <= 0)
 		{
@@ -498,14 +495,14 @@ public class PackageDatas
 		{
 			ChangePackages();
 		}
-		System.Collections.Generic.List<PackageData> list = new System.Collections.Generic.List<PackageData>();
-		foreach (PackageData all in alllist)
+		List<PackageData> available = new List<PackageData>();
+		foreach (PackageData package in alllist)
 		{
-			if (all.CheckAvailable())
+			if (package.CheckAvailable())
 			{
-				list.Add(all);
+				available.Add(package);
 			}
 		}
-		return list;
+		return available;
 	}
 }
