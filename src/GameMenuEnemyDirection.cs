@@ -12,7 +12,7 @@ public class GameMenuEnemyDirection : MonoBehaviour
     const float turnMinAngle = 80;
     const float minTurnInterval = 1;
     List<GameMenuEnemyDirectionView> viewList = new List<GameMenuEnemyDirectionView>();
-    float maxZombieAngle;
+    float nearestZombieAngle;
     float lastTurnTime;
     public Transform centerRoot;
     public Transform sampleView;
@@ -33,7 +33,7 @@ public class GameMenuEnemyDirection : MonoBehaviour
 
         // Reset every frame. Takes the angle of the nearest zombie whose arrow angle exceeds
         // turnMinAngle.
-        maxZombieAngle = 0;
+        nearestZombieAngle = 0;
         float minDist = float.MaxValue;
         for (int i = 0; i < viewList.Count; i++)
         {
@@ -45,7 +45,7 @@ public class GameMenuEnemyDirection : MonoBehaviour
                 if (UnityEngine.Mathf.Abs(a) > turnMinAngle && d < minDist)
                 {
                     minDist = d;
-                    maxZombieAngle = a;
+                    nearestZombieAngle = a;
                 }
             }
             else
@@ -53,8 +53,8 @@ public class GameMenuEnemyDirection : MonoBehaviour
                 viewList[i].gameObject.SetActive(false);
             }
         }
-        // maxZombieAngle stays 0 when nothing qualifies, which hides the button.
-        if (UnityEngine.Mathf.Abs(maxZombieAngle) >= turnMinAngle)
+        // nearestZombieAngle stays 0 when nothing qualifies, which hides the button.
+        if (UnityEngine.Mathf.Abs(nearestZombieAngle) >= turnMinAngle)
             turnButtonObj.SetActive(true);
         else
             turnButtonObj.SetActive(false);
@@ -70,7 +70,7 @@ public class GameMenuEnemyDirection : MonoBehaviour
         if (tweener == null) tweener = camObj.AddComponent<TweenRotation>();
         tweener.from = camObj.transform.localEulerAngles;
         // from is set first, so the turn is relative to the current yaw, with up to ±10° jitter.
-        tweener.to = tweener.from + new UnityEngine.Vector3(0, -maxZombieAngle + UnityEngine.Random.Range(-10f, 10f), 0);
+        tweener.to = tweener.from + new UnityEngine.Vector3(0, -nearestZombieAngle + UnityEngine.Random.Range(-10f, 10f), 0);
         tweener.ResetStart();
         tweener.ResetFactor();
         tweener.duration = 0.5f;

@@ -49,14 +49,14 @@ public class GameMenuEnemyDirectionView : MonoBehaviour
         Vector3 zp = zombie.transform.position;
         // The zombie is flattened to hero height so angle and distance are horizontal only.
         zp.y = hp.y;
-        Vector3 zpos = (zp - hp).normalized;
+        Vector3 zombieDir = (zp - hp).normalized;
         dist = Vector3.Distance(hp, zp);
-        Vector3 cameraPos1 = hp;
-        cameraPos1.y = GameCameraController.INSTANCE.mainCameraTrans.position.y;
+        Vector3 rayStart = hp;
+        rayStart.y = GameCameraController.INSTANCE.mainCameraTrans.position.y;
         RaycastHit hitInfo;
         // The ray starts above the hero at camera height, only hits the "Scene" layer and stops at
         // the zombie.
-        if (!isAlwaysShow && Physics.Raycast(cameraPos1, zpos, out hitInfo, dist, 1 << LayerMask.NameToLayer("Scene")))//遮挡隐藏
+        if (!isAlwaysShow && Physics.Raycast(rayStart, zombieDir, out hitInfo, dist, 1 << LayerMask.NameToLayer("Scene")))//遮挡隐藏
         {
             targetAngle = 0;
             dist = float.MaxValue;
@@ -71,8 +71,8 @@ public class GameMenuEnemyDirectionView : MonoBehaviour
             return;
         }
 
-        float cos = Vector3.Dot(hf, zpos);
-        int cross = Cross(hf, zpos);
+        float cos = Vector3.Dot(hf, zombieDir);
+        int cross = Cross(hf, zombieDir);
         // Acos gives an unsigned 0..180. Cross supplies the side, and zombies within 55° of
         // forward get no arrow.
         targetAngle = Mathf.Acos(cos) * Mathf.Rad2Deg;
