@@ -119,11 +119,11 @@ public class MenuSlot : MenuAbs
     {
         // One draw serves both weapons. Below 0.02 gives the M60 and above 0.99 gives the AWP, so
         // they never both hit. That is about 2% and 1% per roll.
-        float tmp = UnityEngine.Random.Range(0.0f, 1.0f);
+        float roll = UnityEngine.Random.Range(0.0f, 1.0f);
         GunData gund = ProfileGunData.GetGunData("M60");
         if (!gund.isOwned)
         {
-            if (tmp < 0.02f)
+            if (roll < 0.02f)
             {
                 isGetWeapon = true;
                 weaponName = "m60";
@@ -137,7 +137,7 @@ public class MenuSlot : MenuAbs
             GunData gund2 = ProfileGunData.GetGunData("AWP");
             if (!gund2.isOwned)
             {
-                if (tmp > 0.99f)
+                if (roll > 0.99f)
                 {
                     isGetWeapon = true;
                     weaponName = "awp";
@@ -243,29 +243,29 @@ public class MenuSlot : MenuAbs
         }
 
         // Entries take the form "name,count" and are separated by ';'.
-        string arr = string.Empty;
+        string reward = string.Empty;
 
         if (!di0.name.Equals("mul"))
         {
-            arr += di0.name + "," + di0.count * mulScale + ";";
+            reward += di0.name + "," + di0.count * mulScale + ";";
         }
         if (!di1.name.Equals("mul"))
         {
-            arr += di1.name + "," + di1.count * mulScale + ";";
+            reward += di1.name + "," + di1.count * mulScale + ";";
         }
         if (!di2.name.Equals("mul"))
         {
-            arr += di2.name + "," + di2.count * mulScale;
+            reward += di2.name + "," + di2.count * mulScale;
         }
 
         // A weapon replaces the whole reel reward. It never applies on the free spin.
         if(!isFirstSpin && isGetWeapon)
         {
-            arr = weaponName + ",1;";
+            reward = weaponName + ",1;";
         }
         
 
-        StartCoroutine(ShowReward(arr));
+        StartCoroutine(ShowReward(reward));
 
         double gold = 0;
         if (di0.name.Equals("gold"))
