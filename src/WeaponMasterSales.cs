@@ -49,7 +49,7 @@ public class WeaponMasterSales : MenuAbs
 	public Vector3 lightScale;
 	Vector3 savedLightScale;
 
-	int saveLineWith;
+	int savedLineWidth;
 	#endregion
 
 	private List<GameObject> restoreObjects = new List<GameObject>();
@@ -82,7 +82,7 @@ public class WeaponMasterSales : MenuAbs
 		savedIconPosition = iconSprite.transform.localPosition;
 		savedLightPosition = LightObject.transform.localPosition;
 		savedLightScale = LightObject.transform.localScale;
-		saveLineWith = word.lineWidth;
+		savedLineWidth = word.lineWidth;
 
 		originPrice.text = data.originPrice + "元";
 		nowPrice.text = data.price + "元";
@@ -241,7 +241,7 @@ public class WeaponMasterSales : MenuAbs
 		leftTopSale.gameObject.SetActive(true);
 		
 		word.transform.localPosition = savedWordPosition;
-		word.lineWidth = saveLineWith;
+		word.lineWidth = savedLineWidth;
 		
 		iconSprite.transform.localPosition = savedIconPosition;
 		LightObject.transform.localPosition = savedLightPosition;
